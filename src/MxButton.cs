@@ -2,6 +2,11 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
+public class ButtonInfo {
+	public static GameObject CurrentButton;
+	public static bool ClickAble = true;
+}
+
 public class MxButton : MonoBehaviour {
 	GameObject m_button;
 	float m_scaleValue;

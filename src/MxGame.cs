@@ -5,6 +5,16 @@ public class DeadTimes
 	public int Dead;
 	public int rank;
 }
+public enum Mode
+{
+	Normal,
+	Editor
+}
+public enum GameMode
+{
+	Level,
+	Challenge
+}
 public class MxGameMgr : MonoBehaviour {
 
 	public static MxGameMgr Instance;

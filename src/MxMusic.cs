@@ -1,5 +1,11 @@
 using UnityEngine;
 
+public enum MusicType {
+	MUSIC_MENU,
+	MUSIC_PLAY,
+	MUSUC_NONE
+}
+
 public class MxMusic : MonoBehaviour {
 	public static MxMusic Instance;
 

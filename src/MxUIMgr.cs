@@ -331,7 +331,7 @@ public class MxUIMgr : MonoBehaviour
 		MxSound.Instance.PlayButtonSound ();
         // Replays by mode: regular mode continues through OnContinueGame, and any other mode
         // starts a challenge. Those handlers ignore the null button argument.
-        if (MxGameMgr.Instance.gameMode == Mode.Regular)
+        if (MxGameMgr.Instance.gameMode == GameMode.Level)
             OnContinueGame(null);
         else
             OnChallenge(null);
