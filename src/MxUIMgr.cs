@@ -106,6 +106,7 @@ public class MxUIMgr : MonoBehaviour
 
 		m_btnContinue1		= GameObject.Find ("BtnContinue1").GetComponent<MxButton>();
 		m_btnBack			= GameObject.Find ("BtnBack").GetComponent<MxButton>(); 
+		m_btnShop			= GameObject.Find ("BtnShop").GetComponent<MxButton>();
 		
 		m_btnItem1			= GameObject.Find ("BtnItem1").GetComponent<MxButton>();
 		m_btnItem2			= GameObject.Find ("BtnItem2").GetComponent<MxButton>();
@@ -135,6 +136,7 @@ public class MxUIMgr : MonoBehaviour
 		//游戏界面上事件监听
 		m_btnContinue1.AddClickEvent(OnCancelPause);
 		m_btnBack.AddClickEvent(OnReturnMain);
+		m_btnShop.AddClickEvent(OnShowShop);
 
 		//商城界面上事件监听
 		m_btnItem1.AddClickEvent (OnShopSkipLevel);
@@ -253,6 +255,7 @@ public class MxUIMgr : MonoBehaviour
 	void OnShowShop(MxButton btn)
 	{
 		MxSound.Instance.PlayButtonSound ();
+		ShowShopUI ();
 		MxGameMgr.Instance.Running = false;
 		Time.timeScale = 0;
 	}
