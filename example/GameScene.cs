@@ -186,8 +186,9 @@ public class GameScene
 	}
 
 	/// <summary>
-	/// Presses the mouse on a button on screen, holds it ten frames, lets go and runs frames until
-	/// the click has landed; false when no such button is on screen.
+	/// Presses the mouse on a button on screen a frame after it shows (so that it has started),
+	/// holds it ten frames, lets go and runs frames until the click has landed; false when no such
+	/// button is on screen.
 	/// </summary>
 	public bool Click(string p_name)
 	{
@@ -196,6 +197,7 @@ public class GameScene
 		{
 			return false;
 		}
+		Engine.Frame();
 		button.SendMessage("OnMouseDown");
 		Frames(10);
 		button.SendMessage("OnMouseUp");
