@@ -77,6 +77,14 @@ public class GameTests
 		Click("BtnContinue");
 	}
 
+	/// <summary>
+	/// The value after each of 30 frames.
+	/// </summary>
+	float[] Track(System.Func<float> p_value)
+	{
+		return Enumerable.Range(0, 30).Select(p_frame => { m_scene.Frames(1); return p_value(); }).ToArray();
+	}
+
 	static T Obstacle<T>() where T : Component
 	{
 		return Object.FindObjectsOfType<T>().Single();
@@ -360,20 +368,20 @@ public class GameTests
 	public void FlexLeftRightAndOscillate_MoveTheirBoxes()
 	{
 		Continue(3);
-		Transform box = Obstacle<MxFlex>().transform;
-		float[] heights = Enumerable.Range(0, 30).Select(p_frame => { m_scene.Frames(1); return box.localScale.y; }).ToArray();
+		Transform flex = Obstacle<MxFlex>().transform;
+		float[] heights = Track(() => flex.localScale.y);
 		Assert.True(heights.Min() >= 1 && heights.Max() > heights.Min());
 
 		Start();
 		Continue(4);
-		box = Obstacle<MxLeftRight>().transform;
-		float[] xs = Enumerable.Range(0, 30).Select(p_frame => { m_scene.Frames(1); return box.position.x; }).ToArray();
+		Transform leftRight = Obstacle<MxLeftRight>().transform;
+		float[] xs = Track(() => leftRight.position.x);
 		Assert.True(xs.Min() >= -1 && xs.Max() <= 1 && xs.Max() > xs.Min());
 
 		Start();
 		Continue(5);
-		box = Obstacle<MxOscillate>().transform;
-		float[] ys = Enumerable.Range(0, 30).Select(p_frame => { m_scene.Frames(1); return box.position.y; }).ToArray();
+		Transform oscillate = Obstacle<MxOscillate>().transform;
+		float[] ys = Track(() => oscillate.position.y);
 		Assert.True(ys.Min() >= c_floor - 0.31f && ys.Max() <= c_floor + 0.31f && ys.Max() > ys.Min());
 	}
 
