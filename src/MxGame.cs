@@ -310,7 +310,6 @@ public class MxGameMgr : MonoBehaviour {
 	public void NextLevel()
 	{
 		m_recordLastJumpPosition = false;
-		PlayerPrefs.SetInt("levelAchievementKey", 0);
 		Reborn();
 		if(mode == Mode.Normal)
 		{

@@ -236,11 +236,12 @@ public class GameTests
 	[Fact]
 	public void FinishingLevel120_SavesTheAchievementAndLoadsTheEndScene()
 	{
+		PlayerPrefs.SetInt("DeadTimes", 3);
 		Continue(120);
 		PassLevel();
 
 		Assert.Equal("EndScene", Application.loadedLevel);
-		Assert.Equal(0, PlayerPrefs.GetInt("levelAchievementKey", -1));
+		Assert.Equal(3, PlayerPrefs.GetInt("levelAchievementKey", -1));
 	}
 
 	[Fact]
