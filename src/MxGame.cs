@@ -237,7 +237,8 @@ public class MxGameMgr : MonoBehaviour {
 		Reborn();
 		ShowGame();
 		MxLevelMgr.Instance.LoadContinuedLevel();
-		this.DeadTimes = PlayerPrefs.GetInt("ChallengeDeadTimes",0);
+		m_challengeDeadTimes = PlayerPrefs.GetInt("ChallengeDeadTimes",0);
+		MxUIMgr.Instance.DeadTimes.text = PlayerPrefs.GetInt("CanDeathTimes",0).ToString();
 		MxUIMgr.Instance.ShowGuide(string.Empty);
 		MxUIMgr.Instance.sprTouch.SetActive(false);
 

@@ -188,12 +188,13 @@ public class GameTests
 	{
 		Click("BtnChallenge");
 		Assert.Equal("1", Ui.levelIndicator.text);
-		Assert.Equal("0", Ui.DeadTimes.text);
+		Assert.Equal("1", Ui.DeadTimes.text);
 
 		PassLevel();
 		Assert.Equal("2", Ui.levelIndicator.text);
 		Assert.Equal(2, PlayerPrefs.GetInt("SavedChallengeLevelIndex", 0));
 
+		RunIntoBox();
 		Sounds();
 		RunIntoBox();
 		Assert.Equal(new[] { "CompleteGameUI", "End" }, Panels);
@@ -204,7 +205,6 @@ public class GameTests
 	[Fact]
 	public void Challenge_LivesCountDownBeforeTheGameEnds()
 	{
-		PlayerPrefs.SetInt("CanDeathTimes", 2);
 		Click("BtnChallenge");
 		Assert.Equal("1", Ui.DeadTimes.text);
 
@@ -222,12 +222,14 @@ public class GameTests
 	{
 		Click("BtnChallenge");
 		RunIntoBox();
+		RunIntoBox();
 
 		Click("BtnPlayAgain");
 		Assert.Equal(new[] { "GameUI" }, Panels);
 		Assert.Equal(GameMode.Challenge, MxGameMgr.Instance.gameMode);
 		Assert.Equal("1", Ui.levelIndicator.text);
 
+		RunIntoBox();
 		RunIntoBox();
 		Click("BtnBack1");
 		Assert.Equal(new[] { "MainUI", "Start" }, Panels);
