@@ -38,6 +38,7 @@ public class MxTriger : MxResetable
 				if(scale.y < to)
 				{
 					trigered = false;
+					scale.y = to;
 				}
 			}
 			else
