@@ -118,19 +118,16 @@ public class MxGameMgr : MonoBehaviour {
 	void InitCamera()
 	{
 		Screen.orientation = ScreenOrientation.Landscape;
-		float orthographicSizeRatio = Background.transform.localScale.x * 0.5f;
-		float orthographicSizeRatio1 = orthographicSizeRatio / MainCamera.aspect;
+		float halfWidth = Background.transform.localScale.x * 0.5f;
+		float halfHeight = halfWidth / MainCamera.aspect;
 
-		MainCamera.orthographicSize = orthographicSizeRatio1;
+		MainCamera.orthographicSize = halfHeight;
 
-		start.transform.localScale = new Vector3(orthographicSizeRatio * 2, orthographicSizeRatio1 * 2, 1);
+		start.transform.localScale = new Vector3(halfWidth * 2, halfHeight * 2, 1);
 		float startDepth = start.transform.position.z;
 		start.transform.position = new Vector3(0, 0, startDepth);
 		end.transform.position = start.transform.position;
 		end.transform.localScale = start.transform.localScale;
-
-		float screenHeight = Camera.main.orthographicSize * 2.0f;
-		float screenWidth = screenHeight * Camera.main.aspect;
 
 	}
 	void Init()
@@ -300,8 +297,7 @@ public class MxGameMgr : MonoBehaviour {
 
 		if(m_isJumping)
 		{
-			float deltaY = Player.transform.position.y;
-			return deltaY - m_bornPosition.y < 0.15f;
+			return Player.transform.position.y - m_bornPosition.y < 0.15f;
 		}else
 		{
 			return true;
