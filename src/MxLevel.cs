@@ -28,10 +28,10 @@ public class MxLevel : MonoBehaviour {
 	{
 		if(Instance.gameObject == null)
 			return;
-		MxResetable[] resetabls = Instance.gameObject.GetComponentsInChildren<MxResetable> ();
+		MxResetable[] resetables = Instance.gameObject.GetComponentsInChildren<MxResetable> ();
 
-		foreach (MxResetable resetabl in resetabls) {
-			resetabl.Reset();		
+		foreach (MxResetable resetable in resetables) {
+			resetable.Reset();		
 		}
 	}
 }

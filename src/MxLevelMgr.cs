@@ -91,14 +91,14 @@ public class MxLevelMgr : MonoBehaviour {
 		{
 			Destroy(MxLevel.Instance.gameObject);
 		}
-		int count = Random.Range(0, m_preloadChallengeLevels.Count);
-		while(count == m_lastRandomLevel)
+		int levelIndex = Random.Range(0, m_preloadChallengeLevels.Count);
+		while(levelIndex == m_lastRandomLevel)
 		{
-			count = Random.Range(0, m_preloadChallengeLevels.Count);
+			levelIndex = Random.Range(0, m_preloadChallengeLevels.Count);
 		}
-		m_lastRandomLevel = count;
+		m_lastRandomLevel = levelIndex;
 
-		GameObject levelObj = Instantiate(m_preloadChallengeLevels[count]) as GameObject;
+		GameObject levelObj = Instantiate(m_preloadChallengeLevels[levelIndex]) as GameObject;
 		levelObj.SetActive(true);
 		MxUIMgr.Instance.levelIndicator.text = m_maxChallengedLevel.ToString();
 	}
