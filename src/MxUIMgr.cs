@@ -332,7 +332,7 @@ public class MxUIMgr : MonoBehaviour
 	void OnPlayAgain(MxButton btn)
 	{
 		MxSound.Instance.PlayButtonSound ();
-        // Replays by mode: regular mode continues through OnContinueGame, and any other mode
+        // Replays by mode: level mode continues through OnContinueGame, and any other mode
         // starts a challenge. Those handlers ignore the null button argument.
         if (MxGameMgr.Instance.gameMode == GameMode.Level)
             OnContinueGame(null);
